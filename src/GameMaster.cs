@@ -171,7 +171,7 @@ public class GameMaster : MonoBehaviour {
             if (scoreTextEffect)
             {
                 GameObject go = Instantiate(scoreTextEffect, pos, Quaternion.identity);
-                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0? "+":"-") + (10 * sc);
+                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0? "+":"-") + Math.Abs(10 * sc);
                 Destroy(go, 1f);
             }
         }
@@ -181,7 +181,7 @@ public class GameMaster : MonoBehaviour {
             if (scoreTextEffect)
             {
                 GameObject go = Instantiate(scoreTextEffect, pos, Quaternion.identity);
-                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + (9 * sc);
+                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + Math.Abs(9 * sc);
                 Destroy(go, 1f);
             }
         }
@@ -191,7 +191,7 @@ public class GameMaster : MonoBehaviour {
             if (scoreTextEffect)
             {
                 GameObject go = Instantiate(scoreTextEffect, pos, Quaternion.identity);
-                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + (8 * sc);
+                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + Math.Abs(8 * sc);
                 Destroy(go, 1f);
             }
         }
@@ -201,7 +201,7 @@ public class GameMaster : MonoBehaviour {
             if (scoreTextEffect)
             {
                 GameObject go = Instantiate(scoreTextEffect, pos, Quaternion.identity);
-                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + (7 * sc);
+                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + Math.Abs(7 * sc);
                 Destroy(go, 1f);
             }
         }
@@ -211,7 +211,7 @@ public class GameMaster : MonoBehaviour {
             if (scoreTextEffect)
             {
                 GameObject go = Instantiate(scoreTextEffect, pos, Quaternion.identity);
-                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + (6 * sc);
+                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + Math.Abs(6 * sc);
                 Destroy(go, 1f);
             }
         }
@@ -221,7 +221,7 @@ public class GameMaster : MonoBehaviour {
             if (scoreTextEffect)
             {
                 GameObject go = Instantiate(scoreTextEffect, pos, Quaternion.identity);
-                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + (5 * sc);
+                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + Math.Abs(5 * sc);
                 Destroy(go, 1f);
             }
         }
@@ -231,7 +231,7 @@ public class GameMaster : MonoBehaviour {
             if (scoreTextEffect)
             {
                 GameObject go = Instantiate(scoreTextEffect, pos, Quaternion.identity);
-                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + (4 * sc);
+                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + Math.Abs(4 * sc);
                 Destroy(go, 1f);
             }
         }
@@ -241,7 +241,7 @@ public class GameMaster : MonoBehaviour {
             if (scoreTextEffect)
             {
                 GameObject go = Instantiate(scoreTextEffect, pos, Quaternion.identity);
-                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + (3 * sc);
+                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + Math.Abs(3 * sc);
                 Destroy(go, 1f);
             }
         }
@@ -251,7 +251,7 @@ public class GameMaster : MonoBehaviour {
             if (scoreTextEffect)
             {
                 GameObject go = Instantiate(scoreTextEffect, pos, Quaternion.identity);
-                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + (2 * sc);
+                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + Math.Abs(2 * sc);
                 Destroy(go, 1f);
             }
         }
@@ -261,7 +261,7 @@ public class GameMaster : MonoBehaviour {
             if (scoreTextEffect)
             {
                 GameObject go = Instantiate(scoreTextEffect, pos, Quaternion.identity);
-                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + (sc);
+                go.GetComponent<AddScoreTextEffect>().score.text = (sc >= 0 ? "+" : "-") + Math.Abs(sc);
                 Destroy(go, 1f);
             }
         }
@@ -425,7 +425,7 @@ public class GameMaster : MonoBehaviour {
         else if (rd4)
         {
             Services.INSTANCE.AddScore_Ex(rd4.currentLevel, Googleid.leaderboard_top_level_passed);
-            PlayerPrefs.SetInt(StaticStrings.TOPLEVEL, 0);
+            PlayerPrefs.SetInt(StaticStrings.TOPLEVEL, rd4.currentLevel);
         }
 
         if (Services.INSTANCE != null)

@@ -183,6 +183,7 @@ public class MainMenu : MonoBehaviour
     public void MoreGame()
     {
         SoundManager.instance.clickedSound();
+        Services.INSTANCE.MoreGame();
     }
     public void ShowAchievement()
     {

@@ -2,10 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The order of the values matters because the type field stores the enum by index.
-/// </summary>
-public enum TypeOnOff { Music, Sound, WakeUp, Shake, Vibration, Mute}
-/// <summary>
 /// Toggle button for one setting. The sprite shows on or off. statusOnOff is 1 for on and 0 for
 /// off.
 /// </summary>

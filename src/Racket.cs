@@ -41,7 +41,7 @@ public class Racket : MonoBehaviour
         }
         if (!GameMaster.Instance.start )
         {
-            TouchControl();
+            if (Input.touchCount > 0) TouchControl(); else Moving();
         }
     }
 

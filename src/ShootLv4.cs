@@ -10,9 +10,10 @@ public class ShootLv4 : MonoBehaviour {
 	public float intervalShoot = 0.5f;
 
 	// Use this for initialization
-	void Start () {
+	// Awake, not Start: AddScoreItem calls StartShoot as soon as it first activates the shooters.
+	void Awake () {
 		posShoot = transform;
-		// Built once, so changing intervalShoot after Start has no effect.
+		// Built once, so changing intervalShoot after Awake has no effect.
 		wait = new WaitForSeconds (intervalShoot);
 		// One iterator is reused, so StopShoot pauses it and StartShoot resumes where it left off.
 		coroutine = Shoot ();
