@@ -13,13 +13,19 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
+    readonly string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+
     protected GameTest()
     {
         Engine.Echo = false;
-        Engine.Reset(Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
+        Engine.Reset(prefs);
     }
 
-    public void Dispose() => Assert.Empty(Engine.Errors);
+    public void Dispose()
+    {
+        File.Delete(prefs);
+        Assert.Empty(Engine.Errors);
+    }
 
     /// <summary>Starts the program as README says: the menu, with focus.</summary>
     protected static void Start() => Program.Start();

@@ -16,7 +16,7 @@ public class LibraryTests : GameTest
         Assert.Equal(("themePlay", true, true), (music.clip.name, music.isPlaying, music.loop));
         sm.PlaySound(brick, 1);
         sm.PlaySound(brick, 1);
-        Assert.Single(sm.GetComponentsInChildren<AudioSource>().Where(a => a.clip == brick));
+        Assert.Single(sm.GetComponentsInChildren<AudioSource>(), a => a.clip == brick);
         sm.PlaySoundUnlimit(sm.itemSound, 1);
         sm.PlaySoundUnlimit(sm.itemSound, 1);
         Assert.Equal(2, sm.GetComponentsInChildren<AudioSource>().Count(a => a.clip == sm.itemSound));
@@ -40,7 +40,7 @@ public class LibraryTests : GameTest
         Do("wait 0.2");
         sm.PlaySoundDestroy(sm.brickSound, 1);
         sm.PlaySoundDestroy(sm.brickSound, 1);
-        Assert.Single(sm.GetComponentsInChildren<AudioSource>().Where(a => a.clip == sm.brickSound));
+        Assert.Single(sm.GetComponentsInChildren<AudioSource>(), a => a.clip == sm.brickSound);
         Do("wait 0.15");
         sm.PlaySoundDestroy(sm.brickSound, 1);
         Assert.Equal(2, sm.GetComponentsInChildren<AudioSource>().Count(a => a.clip == sm.brickSound));

@@ -35,9 +35,12 @@ public class MenuTests : GameTest
         AndroidJavaClass.Answers["isOnlineUnity"] = false;
         Start();
         Assert.False(Sent("android: checkpdate()"));
-        Do("press MainMenu Play", "wait 4", "key Escape", "press PausedMenu MainMenu", "press PausedMenu Yes", "wait 1");
+        Do("press MainMenu Play", "wait 4", "key Escape", "press PausedMenu MainMenu");
+        Engine.Output.Clear();
+        Do("press PausedMenu Yes", "wait 1");
         Assert.Equal("Menu", Engine.Scene);
-        Assert.True(Sent("android: showads()"));
+        Assert.Equal("android: showads()", Engine.Output.Last(l => l.Contains("ads")));
+        Assert.False(Sent("android: checkpdate()"));
     }
 
     [Fact]

@@ -114,7 +114,7 @@ public class PlayTests : GameTest
         for (int i = 0; i < 90 && Level.transform.childCount == 27; i++)
         {
             Do("wait 0.05");
-            highest = Mathf.Clamp(Ball.transform.position.y, highest, 99);
+            highest = System.Math.Max(Ball.transform.position.y, highest);
         }
         Assert.Equal(26, Level.transform.childCount);
         Assert.InRange(highest, 3, 4.5f);
@@ -155,7 +155,7 @@ public class PlayTests : GameTest
         foreach (Transform brick in Level.transform) Object.Destroy(brick.gameObject);
         Do("wait 0.1");
         Assert.Equal(("2", 25), (Text("LevelText"), Level.transform.childCount));
-        Assert.Single(Engine.Output.Where(l => l.Contains("PASSED_LEVEL")));
+        Assert.Single(Engine.Output, l => l.Contains("PASSED_LEVEL"));
     }
 
     [Fact]

@@ -111,12 +111,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static void DeleteAll()
-        {
-            values.Clear();
-            Save();
-        }
-
         public static void Save()
         {
             if (file != null) File.WriteAllText(file, JsonSerializer.Serialize(values));
@@ -215,7 +209,7 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; set; }
-        public AudioDataLoadState loadState { get; set; } = AudioDataLoadState.Loaded;
+        public AudioDataLoadState loadState { get; } = AudioDataLoadState.Loaded;
     }
 
     public class AudioSource : Behaviour
