@@ -108,7 +108,7 @@ namespace UnityEngine
             }
             coroutines.RemoveAll(c => c.done);
             iTween.Tick();
-            Tick(destroys, t => Kill(t.target));
+            Tick(destroys, t => Kill((GameObject)t.target));
             Input.EndFrame();
         }
 
@@ -250,15 +250,8 @@ namespace UnityEngine
             if (obj) destroys.Add(new Timer(obj, null, t));
         }
 
-        static void Kill(Object obj)
+        static void Kill(GameObject root)
         {
-            if (obj is Component c && !(obj is Transform))
-            {
-                c.destroyed = true;
-                c.gameObject.components.Remove(c);
-                return;
-            }
-            GameObject root = obj as GameObject ?? ((Component)obj).gameObject;
             foreach (GameObject g in Tree(root).ToList())
             {
                 g.destroyed = true;
@@ -270,7 +263,7 @@ namespace UnityEngine
 
         internal static T Clone<T>(T original, Vector3? position, Quaternion rotation) where T : Object
         {
-            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+            GameObject source = (GameObject)(Object)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             bool was = building;
             building = true;
