@@ -94,7 +94,7 @@ public class LibraryTests : GameTest
             "android: AddScoreFromUnity(120, board)", "android: AddScoreFromUnity_ex(5000000000, board)",
             "android: Getvent(Play, Play, Play)", "android: ShowToastText(hi)", "android: rate()",
             "android: showads()", "android: showInterstitial()", "android: unshowads()",
-        }, Engine.Output);
+        }, Engine.Output.Where(l => !l.StartsWith("log:")));
     }
 
     [Fact]

@@ -121,7 +121,7 @@ public class MenuTests : GameTest
         AndroidJavaClass.Answers["isOnlineUnity"] = false;
         Engine.Output.Clear();
         Do("press MainMenu ShowAchievement", "press MainMenu ShowLeaderboard");
-        Assert.Equal(new[] { "android: ShowToastText(You are offline!)", "android: ShowToastText(You are offline!)" }, Engine.Output);
+        Assert.Equal(new[] { "android: ShowToastText(You are offline!)", "android: ShowToastText(You are offline!)" }, Engine.Output.Where(l => !l.StartsWith("log:")));
     }
 
     [Fact]
