@@ -164,9 +164,8 @@ public class PausedMenu : MonoBehaviour
         highScoreShow = !highScoreShow;
         if (highScoreShow)
         {
-            // Opening high scores sets timeScale back to 1. Closing them does not set it back to
-            // 0.
-            Time.timeScale = 1f;
+            // Opening high scores keeps time stopped, as under the pause and game-over panels.
+            Time.timeScale = 0f;
             iTween.ValueTo(gameObject, iTween.Hash("from", 0f, "to", 1f, "time", StaticStrings.timeFade, "ignoretimescale", true, "onupdate", (System.Action<object>)(s => {
                 highScoreDialog.transform.localScale = (float)s * Vector3.one;
             })));

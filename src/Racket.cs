@@ -54,9 +54,7 @@ public class Racket : MonoBehaviour
             {
                 if (Input.touches[i].phase == TouchPhase.Began || Input.touches[i].phase == TouchPhase.Stationary)
                 {
-                    // The raycast and the position use touch 0 even while looping over touch i, so
-                    // a second finger acts at the first finger's position.
-                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+                    Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
                     RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction, Mathf.Infinity, layerSet);
                     if (hit)
                     {
@@ -95,7 +93,7 @@ public class Racket : MonoBehaviour
                 {
                     if (!touchPause)
                     {
-                        Vector3 currentMousePos = Camera.main.ScreenToWorldPoint(Input.GetTouch(0).position);
+                        Vector3 currentMousePos = Camera.main.ScreenToWorldPoint(Input.GetTouch(i).position);
                         // Without both limits and the level data, the paddle stays where it is.
                         if (leftLimit && rightLimit && rd4)
                         {

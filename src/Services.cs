@@ -28,6 +28,7 @@ public class Services : MonoBehaviour {
 		else
 		{
 			DestroyObject(gameObject);
+			return;
 		}
 		DontDestroyOnLoad(transform.gameObject);
 		

@@ -118,7 +118,7 @@ public class SoundManager : MonoBehaviour {
 		}
 		// An existing copy is only scheduled for removal, so it finishes while the new copy
 		// starts.
-		if(GameObject.Find(sound.name + "_Audio") != null)
+		if(sound && GameObject.Find(sound.name + "_Audio") != null)
 		{
 			Destroy(GameObject.Find(sound.name + "_Audio"), sound.length );
 		}

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 internal class Vector2Comparer : IComparer<Vector2> {
     public int Compare(Vector2 a, Vector2 b)
     {
-        if(a.y > b.y)
+        if(a.y > b.y && !Mathf.Approximately(a.y, b.y))
             return -1;
         if (Mathf.Approximately(a.y, b.y))
         {

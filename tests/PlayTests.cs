@@ -17,6 +17,9 @@ public class PlayTests : GameTest
         Assert.Equal(("700", "700", "..."), (Text("Best"), Text("#1"), Text("#2")));
         Assert.Equal(27, Level.transform.childCount);
         Assert.Equal("1", Text("LevelText"));
+        Vector2Comparer order = new Vector2Comparer();
+        Vector2 left = new Vector2(1, 2), right = new Vector2(5, 2.000005f);
+        Assert.Equal((-1, 1), (order.Compare(left, right), order.Compare(right, left)));
         Do("key Escape", "press PausedMenu Restart", "press PausedMenu Yes", "wait 1");
         Assert.False(Open("HelpPanel"));
     }
@@ -190,6 +193,7 @@ public class PlayTests : GameTest
             Assert.True(Sent("android: " + call), call);
         Do("press GameMaster RateLater", "wait 0.5");
         Assert.True(Open("PauseHighScoreDialog") && !Open("RateDialog"));
+        Assert.Equal(0f, Time.timeScale);
         Do("press PausedMenu RestartGameOver", "wait 0.1");
         Assert.Equal((5, 0L, 27), (Gm.live, Gm.score, Level.transform.childCount));
     }
@@ -245,7 +249,9 @@ public class PlayTests : GameTest
         StartGame();
         Do("key Escape", "press PausedMenu HighScore", "wait 0.5");
         Assert.True(Open("PauseHighScoreDialog"));
-        Do("key Escape", "press PausedMenu Restart", "wait 0.5");
+        Do("key Escape");
+        Assert.Equal(0f, Time.timeScale);
+        Do("press PausedMenu Restart", "wait 0.5");
         Assert.False(Open("PauseHighScoreDialog"));
         Assert.True(Open("ConfirmDialog"));
         Assert.Equal("Restart", Text("Text"));
@@ -254,7 +260,7 @@ public class PlayTests : GameTest
         Do("press PausedMenu MainMenu", "wait 0.5", "press PausedMenu BackConfirm", "wait 0.5");
         Assert.False(Open("ConfirmDialog"));
         Assert.Equal("Play", Engine.Scene);
-        Do("press PausedMenu Restart", "press PausedMenu Yes", "wait 0.1");
+        Do("press PausedMenu Restart", "press PausedMenu Yes", "wait 4");
         Assert.Equal(("Play", 1f, 0), (Engine.Scene, Time.timeScale, PlayerPrefs.GetInt(StaticStrings.CONTINUE)));
         Assert.False(Find<PausedMenu>().isPause);
     }
